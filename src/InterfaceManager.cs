@@ -114,6 +114,11 @@ public class InterfaceManager : MonoBehaviour
         CheckVolume();
     }
 
+    private void OnDestroy()
+    {
+        OpenIABEventManager.purchaseSucceededEvent -= PurchaseSucceededEvent;
+    }
+
     private void PauseButton(GameObject go)
     {
         InicializeLevel.Instance.click.Play();
