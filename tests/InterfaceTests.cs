@@ -127,8 +127,11 @@ public class InterfaceTests : SceneTest
         Assert.Equal(0, InicializeLevel.BonusTips);
         Assert.False(InicializeLevel.DisableADS);
 
-        foreach (var sku in skus)
-            OpenIABEventManager.DeliverPaidPurchase(new Purchase { Sku = sku });
+        Assert.Contains("one_tip consumed", Log(() =>
+        {
+            foreach (var sku in skus)
+                OpenIABEventManager.DeliverPaidPurchase(new Purchase { Sku = sku });
+        }));
         Assert.Equal(39, InicializeLevel.BonusTips);
         Assert.True(InicializeLevel.DisableADS);
         Assert.Contains("Unknown SKU: gold", Log(() => OpenIABEventManager.DeliverPaidPurchase(new Purchase { Sku = "gold" })));
