@@ -32,13 +32,13 @@ public static class Program
     // A click on the active object of that name, or drag:NAME:DX,DY; then the scene the code asked for.
     public static void Run(string word)
     {
-        var parts = word.Split(':');
-        var go = GameObject.scene.FirstOrDefault(g => g.activeInHierarchy && g.name == parts[parts.Length == 3 ? 1 : 0]);
+        var parts = word.Split(':', ',');
+        var go = GameObject.scene.FirstOrDefault(g => g.activeInHierarchy && g.name == parts[parts.Length == 4 ? 1 : 0]);
         var listener = go?.GetComponent<UIEventListener>();
         if (go == null)
             Console.WriteLine("  no active object " + word);
-        else if (parts.Length == 3)
-            listener?.onDrag?.Invoke(go, new Vector2(float.Parse(parts[2].Split(',')[0]), float.Parse(parts[2].Split(',')[1])));
+        else if (parts.Length == 4)
+            listener?.onDrag?.Invoke(go, new Vector2(float.Parse(parts[2]), float.Parse(parts[3])));
         else if (go.GetComponent<UIButton>()?.isEnabled != false)
             listener?.onClick?.Invoke(go);
         if (Application.loadedLevelName != null)

@@ -28,7 +28,8 @@ public class UIWidget : MonoBehaviour
         public Vector3[] GetSides(Transform relativeTo)
         {
             var widget = target.GetComponent<UIWidget>();
-            float x = Position(target).x - Position(relativeTo).x, y = Position(target).y - Position(relativeTo).y;
+            Vector3 at = Position(target), from = Position(relativeTo);
+            float x = at.x - from.x, y = at.y - from.y;
             float w = widget.width / 2f, h = widget.height / 2f;
             return new[] { new Vector3(x - w, y), new Vector3(x, y + h), new Vector3(x + w, y), new Vector3(x, y - h) };
         }
