@@ -6,6 +6,9 @@ public class InventoryTests : SceneTest
 {
     private static Transform Grid => Get<UIGrid>("grid").transform;
 
+    // The hint is the inventory's "help", the description's parent; the end panel's button has the same name.
+    private static bool HintShown => Find("description").transform.parent.gameObject.activeSelf;
+
     [Fact]
     public void AddItemPutsAClickableCopyIntoTheGridAndRemoveItemTakesItOut()
     {
@@ -37,7 +40,7 @@ public class InventoryTests : SceneTest
         Run("Key", "bag");
         Assert.Equal("backpack", Get<UISprite>("bag").spriteName);
         Assert.Equal(40, Get<UIWidget>("inventory").width);
-        Assert.False(Inventory.Instance.Selected || Find("description").transform.parent.gameObject.activeSelf);
+        Assert.False(Inventory.Instance.Selected || HintShown);
         Assert.Null(Inventory.Instance.selectedItem);
 
         Inventory.Instance.BagOpen(null);
@@ -52,11 +55,11 @@ public class InventoryTests : SceneTest
         Run("Key");
         Assert.Equal(Color.cyan, Get<UIToggle>("Key").activeSprite.color);
         Assert.Equal("A key. What does it open?", Get<UILabel>("description").text);
-        Assert.True(Find("description").transform.parent.gameObject.activeSelf);
+        Assert.True(HintShown);
 
         Run("Key");
         Assert.Equal(Color.green, Get<UIToggle>("Key").activeSprite.color);
-        Assert.False(Find("description").transform.parent.gameObject.activeSelf);
+        Assert.False(HintShown);
         Assert.True(Inventory.Instance.Selected);
     }
 
