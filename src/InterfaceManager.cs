@@ -157,11 +157,11 @@ public class InterfaceManager : MonoBehaviour
 
         if (IsSettings)
         {
-            TweenScale.Begin(sound, .2f, new Vector3(1, 1, 1));
-            TweenScale.Begin(music, .2f, new Vector3(1, 1, 1));
-            TweenScale.Begin(rus, .2f, new Vector3(1, 1, 1));
-            TweenScale.Begin(eng, .2f, new Vector3(1, 1, 1));
-            TweenScale.Begin(ger, .2f, new Vector3(1, 1, 1));
+            TweenScale.Begin(sound, .2f, Vector3.one);
+            TweenScale.Begin(music, .2f, Vector3.one);
+            TweenScale.Begin(rus, .2f, Vector3.one);
+            TweenScale.Begin(eng, .2f, Vector3.one);
+            TweenScale.Begin(ger, .2f, Vector3.one);
         }
         else
         {
