@@ -70,8 +70,7 @@ public class LevelsManager : MonoBehaviour
 
     private void ChangeInfo(LevelInfo info)
     {
-        System.DateTime dt = System.DateTime.MinValue;
-        dt = dt.AddSeconds(InicializeLevel.Times[levelID]);
+        System.DateTime dt = System.DateTime.MinValue.AddSeconds(InicializeLevel.Times[levelID]);
 
         Debug.Log(dt.ToString("m:ss"));
         Debug.Log(InicializeLevel.Times[levelID]);
