@@ -39,7 +39,7 @@ public class Inventory : MonoBehaviour
         "Item_13_Description"
     };
 
-    private string[] spriteName = new string[]
+    private string[] spriteNames = new string[]
     {
         "nails",
         "egg",
@@ -182,7 +182,7 @@ public class Inventory : MonoBehaviour
         go.transform.localScale = Vector3.one;
         go.name = item.ToString();
         go.GetComponent<Item>().CurrentItem = item;
-        go.GetComponent<UISprite>().spriteName = spriteName[(int)item];
+        go.GetComponent<UISprite>().spriteName = spriteNames[(int)item];
         UIEventListener.Get(go).onClick += SelectItem;
         grid.Reposition();
     }
